@@ -22,7 +22,7 @@ public class LauncherTests
 
     [Theory]
     [InlineData("\"\"")]
-    [InlineData("AAAAA-BBBBB")]
+    [InlineData("AAAA1-BBBBB-CCCCC-DDDDD-EEEEE")]
     [InlineData("AAAAA-BBBBB-CCCCC-DDDDD-EEEEE")]
     public void ValidateKeyRefusesKeysThatFail(string key)
     {
